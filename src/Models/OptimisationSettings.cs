@@ -1,0 +1,13 @@
+/*
+ * Declares an internal class with only an empty constructor and no state.
+ */
+namespace CALVILIX.Models
+{
+    class OptimisationSettings
+    {
+        public OptimisationSettings()
+        {
+
+        }
+    }
+}
