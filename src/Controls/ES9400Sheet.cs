@@ -366,10 +366,11 @@ namespace CALVILIX.Controls
                 case "IsExternalVCO":
 
                     break;
-                // The optimisation and mode flags only change how frequencies are shown and how
-                // FDiv is encoded later, so only the recalculation runs.
+                // The optimisation, mode and rounding flags only change how frequencies are shown
+                // and how FDiv is encoded later, so only the recalculation runs.
                 case "HasOptimisation1":
                 case "IsFractionalMode":
+                case "IsDecimalRounded":
                     RecalculateSPLLFreqs();
                     break;
                 // Each divider or clock case writes its own register field from the model first,
@@ -667,11 +668,12 @@ namespace CALVILIX.Controls
         /// <returns>The truncated value.</returns>
         private double MathRound(double val, int decimals)
         {
-            // Scales up, cuts off the fraction with an int cast, and scales back down, so the
+            // Scales up, cuts off the fraction with a long cast, and scales back down, so the
             // result moves toward zero. For example, 123.4567891 with 5 decimals becomes
             // 12345678.91, then 12345678, then 123.45678; -1.239 with 2 decimals becomes -1.23.
+            // A long holds 3905 MHz at 6 decimals, which is past int's range.
             double a = Math.Pow(10, decimals);
-            int vala = (int)(val * a);
+            long vala = (long)(val * a);
             double retval = vala/a;
 
             return retval;
@@ -960,20 +962,21 @@ namespace CALVILIX.Controls
                 // dropped.
                 int newdiv = (int)(fdiv * maxdiv);
 
+                // With HasOptimisation1 set, an even word is made odd by one step of the full
+                // scale: up, except at exactly half scale, where a step up would read back as a
+                // negative fraction, so it steps down. For example, 0xC000 becomes 0xC001 and
+                // 0x8000 becomes 0x7FFF.
+                if (SPLLModel.HasOptimisation1)
+                {
+                    var odd = newdiv & 0x01;
+                    if (odd == 0) newdiv += newdiv == (int)(maxdiv / 2) ? -1 : 1;
+                }
+
                 // FDIV0 takes the low 16 bits and FDIV1 the next 8. For example, 24-bit 0.25 gives
                 // 0x400000, so FDIV0 is 0x0000 and FDIV1 is 0x40.
                 regfdiv0 = (ushort)(newdiv & 0xffff);
 
                 regfdiv1 = (byte)((newdiv >> 16) & 0xff);
-
-                // With HasOptimisation1 set, the lowest bit of FDIV0 is always forced to 1. For
-                // example, 0xC000 becomes 0xC001, which moves the fraction by one step of the full
-                // scale.
-                if (SPLLModel.HasOptimisation1)
-                {
-                    var odd = regfdiv0 & 0x01;
-                    if (odd == 0) regfdiv0 = regfdiv0 | 0x01;
-                }
             }
             catch (Exception)
             {
@@ -1682,10 +1685,12 @@ namespace CALVILIX.Controls
             // comparison frequency, computed in decimal. For example, LO 488.125 × 8 = 3905, and
             // 3905 / 20 = 195.25.
             decimal d = ((decimal) test) / ((decimal) roundMCLKIn);
-            // Math.Round on a decimal rounds a half-way quotient to the even integer, so IDiv is
-            // the nearest integer and FDiv is the signed remainder. For example, 195.25 gives IDiv
-            // 195 and FDiv 0.25.
+            // IDiv is the nearest integer and FDiv the signed remainder. For example, 195.25
+            // gives IDiv 195 and FDiv 0.25. As in the VCO calculator, a .5 quotient is pinned to
+            // the lower integer, so FDiv is +0.5, the sign GetFractionalFromReg decodes.
             var im = Math.Round(d);
+            var floor = Math.Floor(d);
+            if (d - floor == 0.5m) im = floor;
             var fm = d - im;
             
             // R is written first, then IDiv, then FDiv, each through its setter, so the FDIV
@@ -2210,6 +2215,12 @@ namespace CALVILIX.Controls
                 var vals = _calculator.SpurRegValue;
                 if (vals != null)
                 {
+                    // MclkIn is copied from the spur settings into the model first, so the
+                    // recalculations use the reference clock the calculator used, and a re-solve
+                    // of IDIV and FDIV that UpdateOthers runs for it (LockSVCOFreqWithRPLLChanges)
+                    // is overwritten by the spur words below rather than undoing them.
+                    OtherModel.MclkIn = _spurAvoidanceSettings.MclkIn;
+
                     // These field writes set the shadow registers and reach the chip only if
                     // IsAutoWrite is on; the WriteRegisters call at the end pushes them all under
                     // IsWriteOperation.
@@ -2222,9 +2233,6 @@ namespace CALVILIX.Controls
                     WriteField("SPLL_FDIV0", vals.Reg_SPLL_FDIV0);
                     WriteField("OUTPUT_DIV", vals.Reg_OUTPUT_DIV);
 
-                    // MclkIn is copied from the spur settings into the model so the later
-                    // recalculations use the same reference clock the calculator used.
-                    OtherModel.MclkIn = _spurAvoidanceSettings.MclkIn;
                     // Is16Bits goes through the nullable-bool overload, so true writes RES 1
                     // (16-bit) and false writes 0.
                     WriteField("SPLL_CON", "RES", _spurAvoidanceSettings.Is16Bits);
@@ -2528,10 +2536,9 @@ namespace CALVILIX.Controls
             UpdateFromSetRegister(regList.Name);
             ExecuteReadBackControls(regList.Name, value);
             IsUpdateRegister = false;
-            // Strips "_RD" from the name to find the matching writable register. For example,
-            // "REF_ISR_RD" becomes "REF_ISR". The replacement removes every occurrence of "_RD",
-            // not just a trailing one.
-            writeRegNameEqui = equiRegName.Replace(patternName, "");
+            // Strips the trailing "_RD" from the name to find the matching writable register. For
+            // example, "REF_ISR_RD" becomes "REF_ISR" and "SPLL_RDIV_RD" becomes "SPLL_RDIV".
+            if (equiRegName.EndsWith(patternName)) writeRegNameEqui = equiRegName.Substring(0, equiRegName.Length - patternName.Length);
             var regWrite = _cbus.Registers.FirstOrDefault(o => o.Name == writeRegNameEqui);
             // When a counterpart exists, it receives the same value and has its own recalculation
             // and callbacks run, keeping the writable shadow in step with the chip.
@@ -2596,7 +2603,7 @@ namespace CALVILIX.Controls
                 // For example, "SVCO_FREQ_CAL_RD" maps to "SVCO_FREQ_CAL", which is one of the
                 // registers WriteCalCodes later sends, so a read followed by a write copies codes
                 // back unchanged.
-                writeRegNameEqui = equiRegName.Replace(patternName, "");
+                if (equiRegName.EndsWith(patternName)) writeRegNameEqui = equiRegName.Substring(0, equiRegName.Length - patternName.Length);
                 var regWrite = _cbus.Registers.FirstOrDefault(o => o.Name == writeRegNameEqui);
                 if (regWrite != null)
                 {
@@ -2641,7 +2648,7 @@ namespace CALVILIX.Controls
                 UpdateFromSetRegister(reg.Name);
                 ExecuteReadBackControls(reg.Name, value);
                 IsUpdateRegister = false;
-                writeRegNameEqui = equiRegName.Replace(patternName, "");
+                if (equiRegName.EndsWith(patternName)) writeRegNameEqui = equiRegName.Substring(0, equiRegName.Length - patternName.Length);
                 var regWrite = _cbus.Registers.FirstOrDefault(o => o.Name == writeRegNameEqui);
                 if (regWrite != null)
                 {
@@ -3314,14 +3321,18 @@ namespace CALVILIX.Controls
                 while (RPLLModel.IsPollStatus)
                 {
                     // Each pass re-enables the status sources, then reads REF_ISR_RD through the
-                    // mirroring ReadRegister.
-                    IsWriteOperation = true;
-                    WriteField("REF_ISE", 7);
-                    WriteField("REF_ISM", 7);
-                    IsWriteOperation = false;
+                    // mirroring ReadRegister. Its read-back callbacks set the pages' controls, so
+                    // the pass runs on the window's dispatcher.
+                    _window.Dispatcher.Invoke(() =>
+                    {
+                        IsWriteOperation = true;
+                        WriteField("REF_ISE", 7);
+                        WriteField("REF_ISM", 7);
+                        IsWriteOperation = false;
 
-                    ReadRegister("REF_ISR_RD");
-                    // Two seconds pass between status reads.
+                        ReadRegister("REF_ISR_RD");
+                    });
+                    // Two seconds pass between status reads, on the worker.
                     System.Threading.Thread.Sleep(2000);
                 }
             });
@@ -3338,12 +3349,15 @@ namespace CALVILIX.Controls
             {
                 while (SPLLModel.IsPollStatus)
                 {
-                    IsWriteOperation = true;
-                    WriteField("SYN_ISE", 127);
-                    WriteField("SYN_ISM", 127);
-                    IsWriteOperation = false;
+                    _window.Dispatcher.Invoke(() =>
+                    {
+                        IsWriteOperation = true;
+                        WriteField("SYN_ISE", 127);
+                        WriteField("SYN_ISM", 127);
+                        IsWriteOperation = false;
 
-                    ReadRegister("SYN_ISR_RD");
+                        ReadRegister("SYN_ISR_RD");
+                    });
                     System.Threading.Thread.Sleep(2000);
                 }
             });

@@ -89,10 +89,8 @@ namespace CALVILIX.Models
             #endregion
 
             #region W/R register
-            // The read twin's name carries an extra SYN_ prefix, so it cannot be formed by
-            // appending _RD to SPLL_LOCK_DETECT.
             Registers.Add(new Register("SPLL_LOCK_DETECT", 63, 8, "w", 0x0B));
-            Registers.Add(new Register("SYN_SPLL_LOCK_DETECT_RD", 143, 8, "r", 0x0B));
+            Registers.Add(new Register("SPLL_LOCK_DETECT_RD", 143, 8, "r", 0x0B));
             Registers.Add(new Register("OUTPUT_DIV", 64, 8, "w", 0x05));
             Registers.Add(new Register("LOOUT1_BUF", 65, 8, "w", 0x0c));
             Registers.Add(new Register("LOOUT2_BUF", 66, 8, "w", 0x00));
@@ -228,11 +226,11 @@ namespace CALVILIX.Models
             AddRegisterField("SPLL_CON", "RES", 4, 1);
             AddRegisterField("SPLL_CON", "MODE", 0, 3);
             // Worked split of the default 0x8307: EN at bit 15 is 1, BIAS in bits 8 to 10 is 3,
-            // and SET in bits 0 to 6 is 0x07.
+            // GAIN in bits 6 to 7 is 0, and SET in bits 0 to 5 is 0x07.
             AddRegisterField("SPLL_BLEED", "EN", 15, 1);
             AddRegisterField("SPLL_BLEED", "BIAS", 8, 3);
-            AddRegisterField("SPLL_BLEED", "GAIN", 6, 0);
-            AddRegisterField("SPLL_BLEED", "SET", 0, 7);
+            AddRegisterField("SPLL_BLEED", "GAIN", 6, 2);
+            AddRegisterField("SPLL_BLEED", "SET", 0, 6);
             AddRegisterField("SPLL_CP", "BIAS", 8, 3);
             AddRegisterField("SPLL_CP", "GAIN", 6, 2);
             AddRegisterField("SPLL_CP", "CPI", 0, 6);
