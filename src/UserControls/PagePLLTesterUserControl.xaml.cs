@@ -135,6 +135,12 @@ namespace CALVILIX.UserControls
 
                 try
                 {
+                    // The add button's work without the step: the slider has already moved
+                    // SynMclkIn, so the M and S dividers are searched for it and both loops are
+                    // recalibrated, reference first.
+                    es9400Sheet.RunSynMclkInFreqCalculator(es9400Sheet.SPLLModel.SynMclkIn, true);
+                    es9400Sheet.RecalRPLLOperation(null);
+                    es9400Sheet.RecalSPLLOperation(null);
                 }
                 catch (Exception)
                 {

@@ -1,5 +1,7 @@
 /*
- * Hosts the spurs-avoidance page, which only loads its XAML, an empty grid.
+ * Hosts the spurs-avoidance page: the spur job's inputs (MCLK in, target frequency, 16-bit
+ * fraction), its calculate and write commands, and the register words and frequencies that the
+ * calculation chose, all bound to the sheet's SpurAvoidanceSettings.
  */
 using System.Windows.Controls;
 
