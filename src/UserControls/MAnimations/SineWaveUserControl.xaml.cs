@@ -24,14 +24,14 @@ namespace CALVILIX.UserControls.MAnimations
         /// </summary>
         private void SineWaveStoryboard_OnCompleted(object sender, EventArgs e)
         {
-            ((Storyboard)((ClockGroup)sender).Timeline).Begin(this);
+            _sineWaveStoryboard.Storyboard.Begin(this, true);
         }
 
         public void Stop()
         {
             if (_sineWaveStoryboard != null && _sineWaveStoryboard.Storyboard != null)
             {
-                _sineWaveStoryboard.Storyboard.Stop();
+                _sineWaveStoryboard.Storyboard.Pause(this);
             }
         }
 
@@ -39,13 +39,13 @@ namespace CALVILIX.UserControls.MAnimations
         {
             if (_sineWaveStoryboard != null && _sineWaveStoryboard.Storyboard != null)
             {
-                _sineWaveStoryboard.Storyboard.Resume();
+                _sineWaveStoryboard.Storyboard.Resume(this);
             }
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            Stop();
+            Dispatcher.BeginInvoke(new Action(Stop));
         }        
     }
 }
