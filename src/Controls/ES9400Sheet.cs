@@ -1469,14 +1469,17 @@ namespace CALVILIX.Controls
         /// <param name="obj">The object.</param>
         public void RunRPLLOperation(object obj)
         {
-            // Any exception from register lookup or CBus transfer is caught and dropped, so the
-            // command shows nothing to the user when the start sequence fails.
+            // An exception from register lookup or CBus transfer is shown to the user, and the
+            // flags the start sequence raised are lowered, so later edits follow IsAutoWrite again.
             try
             {
                 SetRPLL();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IsWriteOperation = false;
+                IsUpdateRegister = false;
+                ShowError(ex);
             }
         }
 
@@ -1490,9 +1493,28 @@ namespace CALVILIX.Controls
             {
                 SetSPLL();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IsWriteOperation = false;
+                IsUpdateRegister = false;
+                ShowError(ex);
             }
+        }
+
+        /// <summary>
+        /// Shows the message of an exception that an operation or a page caught.
+        /// </summary>
+        /// <param name="ex">The exception.</param>
+        public void ShowError(Exception ex)
+        {
+            MessageDialogModel md = new MessageDialogModel
+            {
+                Title = "CALVILIX Info",
+                Text = ex.Message,
+                IconType = MessageDialogIconEnum.Error,
+                ButtonType = MessageDialogButtonEnum.OK
+            };
+            MessageDialogManager.Show(md);
         }
 
         /// <summary>
@@ -1760,8 +1782,10 @@ namespace CALVILIX.Controls
                 SPLLModel.FDiv =(double) fm;
                 SetSPLLFDiv();
             }       
-               catch (Exception)
+               catch (Exception ex)
             {
+                // A failure part way leaves the dividers partly written, so it is shown.
+                ShowError(ex);
             }
         }
         /// <summary>

@@ -195,9 +195,9 @@ namespace CALVILIX.Tools
 
         /// <summary>
         /// Applies the same test to four times freq against multiples of refval * M / 2. The +4
-        /// shift accepts offsets of -4..+4, and (f1 - 4) * 250 maps them to -1000..+1000 with their
-        /// sign kept, so offsets below a multiple score below zero. With refval 20 and M 25 the
-        /// step is 250, and freq 500 gives 2004 mod 250 = 4, a score of 0.
+        /// shift accepts offsets of -4..+4, and |f1 - 4| * 250 maps them to 0..1000 on either side
+        /// of a multiple, as ClockSpur does. With refval 20 and M 25 the step is 250, and freq 500
+        /// gives 2004 mod 250 = 4, a score of 0.
         /// </summary>
         private double VCOSpur(double freq, double M, double P, double refval)
         {
@@ -209,7 +209,7 @@ namespace CALVILIX.Tools
             if (f <= 8.0)
             {
                 double f1 = modulo(freq4 + 4.0, res); /* Fix for bug 77540 changed-2.0 to +4.0 */
-                spur_val = (f1 - 4.0) * 250;
+                spur_val = Math.Abs(f1 - 4.0) * 250;
             }
             else
             {

@@ -4,8 +4,8 @@
  * box from bit 0 of each flag in REF_ISR_RD and SYN_ISR_RD. The slider and step buttons do not use
  * that field; they take the sheet from DataContext instead. They adjust SPLLModel by a step held
  * in PLLTesterModel, run the matching frequency calculator and then request recalibration. Each
- * handler does nothing when DataContext is not an ES9400Sheet, and drops any exception thrown
- * along the way.
+ * handler does nothing when DataContext is not an ES9400Sheet. The sliders drop any exception
+ * thrown along the way, and the step buttons show it.
  */
 using System;
 using System.Windows;
@@ -185,16 +185,16 @@ namespace CALVILIX.UserControls
                     // SynMclkIn is changed first so the calculator receives the new value; with
                     // SynMclkIn at 24000 and SelectedRefPLLStep at 100 it becomes 24100. Both
                     // loops are then recalibrated, reference first. If any call throws, the
-                    // exception is dropped and SynMclkIn keeps its new value, so the next click
+                    // exception is shown and SynMclkIn keeps its new value, so the next click
                     // steps from there.
                     es9400Sheet.SPLLModel.SynMclkIn += es9400Sheet.PLLTesterModel.SelectedRefPLLStep;
                     es9400Sheet.RunSynMclkInFreqCalculator(es9400Sheet.SPLLModel.SynMclkIn, true);
                     es9400Sheet.RecalRPLLOperation(null);
                     es9400Sheet.RecalSPLLOperation(null);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    es9400Sheet.ShowError(ex);
                 }
             }
         }
@@ -216,9 +216,9 @@ namespace CALVILIX.UserControls
                     es9400Sheet.RecalRPLLOperation(null);
                     es9400Sheet.RecalSPLLOperation(null);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    es9400Sheet.ShowError(ex);
                 }
             }
         }
@@ -241,9 +241,9 @@ namespace CALVILIX.UserControls
                     es9400Sheet.RecalSPLLOperation(null);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ((ES9400Sheet)DataContext).ShowError(ex);
             }
         }
 
@@ -264,9 +264,9 @@ namespace CALVILIX.UserControls
                     es9400Sheet.RecalSPLLOperation(null);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ((ES9400Sheet)DataContext).ShowError(ex);
             }
         }
 
