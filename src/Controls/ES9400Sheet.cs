@@ -282,10 +282,10 @@ namespace CALVILIX.Controls
             // Snapshot of the current VCO frequency, taken before any recalculation changes
             // SynMclkIn. It is reused below so the synthesizer can be re-tuned back to the
             // frequency it had before the edit.
-            double newVCOFreq = 0;
+            double savedVCOFreq = 0;
             if (SPLLModel.LockSVCOFreqWithRPLLChanges)
             {
-                newVCOFreq = SPLLModel.VCOFreq;
+                savedVCOFreq = SPLLModel.VCOFreq;
             }
 
             switch (propertyName)
@@ -300,7 +300,7 @@ namespace CALVILIX.Controls
                     if (SPLLModel.LockSVCOFreqWithRPLLChanges)
                     {
                         RecalculateSPLLFreqs();
-                        RunVCOFreqCalculator(newVCOFreq);
+                        RunVCOFreqCalculator(savedVCOFreq);
                     }
                     else
                     {
@@ -432,10 +432,10 @@ namespace CALVILIX.Controls
             // The same lock-flag snapshot as in UpdateRPLL: the VCO frequency is saved before
             // MclkIn or SDiv changes move SynMclkIn.
             OtherLimits.CheckLimits(OtherModel);
-            double newVCOFreq = 0;
+            double savedVCOFreq = 0;
             if (SPLLModel.LockSVCOFreqWithRPLLChanges)
             {
-                newVCOFreq = SPLLModel.VCOFreq;
+                savedVCOFreq = SPLLModel.VCOFreq;
             }
 
             switch (propertyName)
@@ -451,7 +451,7 @@ namespace CALVILIX.Controls
                     if (SPLLModel.LockSVCOFreqWithRPLLChanges)
                     {
                         RecalculateSPLLFreqs();
-                        RunVCOFreqCalculator(newVCOFreq);
+                        RunVCOFreqCalculator(savedVCOFreq);
                     }
                     else
                     {
@@ -475,7 +475,7 @@ namespace CALVILIX.Controls
                     if (SPLLModel.LockSVCOFreqWithRPLLChanges)
                     {
                         RecalculateSPLLFreqs();
-                        RunVCOFreqCalculator(newVCOFreq);
+                        RunVCOFreqCalculator(savedVCOFreq);
                     }
                     else
                     {
@@ -519,8 +519,8 @@ namespace CALVILIX.Controls
             int enableRVCOBuf = GetRegisterValue("REF_GCR", "RVCO");
 
             // Each enable flag is true only when its field reads exactly 1.
-            RPLLModel.IsRefLoOutEnable = (enableRefLoOut == 1) ? true : false;
-            RPLLModel.IsRVCOBufEnable = (enableRVCOBuf == 1) ? true : false;
+            RPLLModel.IsRefLoOutEnable = enableRefLoOut == 1;
+            RPLLModel.IsRVCOBufEnable = enableRVCOBuf == 1;
 
             // RPLLFreq is MclkIn times the M divider taken from the register. For example, MclkIn
             // 10 and MDIV 15 give 150.
@@ -535,11 +535,11 @@ namespace CALVILIX.Controls
 
             // ODIV maps to a divide ratio of twice its value, except that 0 means 1 and 15 means
             // 3. For example, ODIV 4 divides 150 by 8, giving 18.75, and ODIV 15 gives 50.
-            var tempodiv = odiv * 2;
-            if (odiv == 15) tempodiv = 3;
-            if (odiv == 0) tempodiv = 1;
+            var odivRatio = odiv * 2;
+            if (odiv == 15) odivRatio = 3;
+            if (odiv == 0) odivRatio = 1;
 
-            RPLLModel.RefLoOutFreq = RPLLModel.RPLLFreq / tempodiv;
+            RPLLModel.RefLoOutFreq = RPLLModel.RPLLFreq / odivRatio;
 
             // The synthesizer's reference clock is the reference PLL output divided by SDiv. For
             // example, 150 / 6 = 25. Every SPLL calculation starts from this value.
@@ -578,18 +578,18 @@ namespace CALVILIX.Controls
             }
 
             //read 16 or 24 bit mode
-            var read24bitfromreg = GetRegisterValue("SPLL_CON", "RES");
+            var res = GetRegisterValue("SPLL_CON", "RES");
             // RES equal to 1 selects the 16-bit fractional word held in FDIV0 alone; any other
             // value uses 24 bits spread over FDIV0 and FDIV1.
-            bool reg16bits = (read24bitfromreg == 1) ? true : false;
+            bool reg16bits = res == 1;
             
             double fdiv;
             // Decodes the FDIV registers into a signed fraction; if decoding fails, the model
             // keeps its previous FDiv.
-            var freaddivok = GetFractionalFromReg(out fdiv, fdiv0, fdiv1, reg16bits);
+            var fdivok = GetFractionalFromReg(out fdiv, fdiv0, fdiv1, reg16bits);
 
 
-            if (freaddivok)
+            if (fdivok)
             {
                 SPLLModel.FDiv = fdiv;
             }
@@ -598,8 +598,7 @@ namespace CALVILIX.Controls
             // IDiv. For example, CompFreq 20, IDiv 195 and FDiv 0.25 give 3905.
             if (SPLLModel.IsFractionalMode)
             {
-                double test = SPLLModel.IDiv + SPLLModel.FDiv;
-                vcofreq = SPLLModel.CompFreq * test;
+                vcofreq = SPLLModel.CompFreq * (SPLLModel.IDiv + SPLLModel.FDiv);
             }
             else
             {
@@ -618,21 +617,21 @@ namespace CALVILIX.Controls
             // outputs.
             int[] odivs = { 1, 2, 3, 4, 6, 8, 12, 16, 20, 28, 40, 56 };
 
-            int newODiv = 1;
-            if (odiv < 12) newODiv = odivs[odiv];
+            int odivRatio = 1;
+            if (odiv < odivs.Length) odivRatio = odivs[odiv];
             if (SPLLModel.IsDecimalRounded)
             {
             // LO1 and LO2 always receive the same value, since both come from the one OUTPUT_DIV
             // ratio, and they use the same truncation depth as the VCO frequency.
-            SPLLModel.LO2OutputFreq = MathRound(vcofreq / newODiv, 5);
+            SPLLModel.LO2OutputFreq = MathRound(vcofreq / odivRatio, 5);
 
-            SPLLModel.LO1OutputFreq = MathRound(vcofreq / newODiv, 5);
+            SPLLModel.LO1OutputFreq = MathRound(vcofreq / odivRatio, 5);
             }
             else
             {
-                SPLLModel.LO2OutputFreq = MathRound(vcofreq / newODiv, 6);
+                SPLLModel.LO2OutputFreq = MathRound(vcofreq / odivRatio, 6);
 
-                SPLLModel.LO1OutputFreq = MathRound(vcofreq / newODiv, 6);
+                SPLLModel.LO1OutputFreq = MathRound(vcofreq / odivRatio, 6);
             }
         }
 
@@ -647,13 +646,13 @@ namespace CALVILIX.Controls
             int enableMclkOut = GetRegisterValue("REF_GCR", "MLCK_OUT");
             int regMClkDiv = GetRegisterValue("REF_MCLK_DIV", "RDIV");
 
-            OtherModel.MclkOutEnable = (enableMclkOut == 1) ? true : false;
+            OtherModel.MclkOutEnable = enableMclkOut == 1;
             // RDIV values 0 to 3 map to divide ratios 1 to 4, and larger values fall back to 1.
             // For example, RDIV 2 with MclkIn 24 gives MclkOut 8.
             int[] div = { 1, 2, 3, 4 };
 
             int mclkdiv = 1;
-            if (regMClkDiv < 4) mclkdiv = div[regMClkDiv];
+            if (regMClkDiv < div.Length) mclkdiv = div[regMClkDiv];
 
             OtherModel.MclkOut = mclkin / mclkdiv;
         }
@@ -672,11 +671,8 @@ namespace CALVILIX.Controls
             // result moves toward zero. For example, 123.4567891 with 5 decimals becomes
             // 12345678.91, then 12345678, then 123.45678; -1.239 with 2 decimals becomes -1.23.
             // A long holds 3905 MHz at 6 decimals, which is past int's range.
-            double a = Math.Pow(10, decimals);
-            long vala = (long)(val * a);
-            double retval = vala/a;
-
-            return retval;
+            double scale = Math.Pow(10, decimals);
+            return (long)(val * scale) / scale;
         }
         #endregion
 
@@ -733,18 +729,17 @@ namespace CALVILIX.Controls
         /// </summary>
         private void SetSPLLFDiv()
         {
-            // The local named synmclkin actually holds FDiv. The RES field decides the encoding
-            // width; FDIV1 is written only in 24-bit mode and FDIV0 always. If the encoding fails,
-            // neither register changes.
-            var synmclkin = SPLLModel.FDiv;
+            // The RES field decides the encoding width; FDIV1 is written only in 24-bit mode and
+            // FDIV0 always. If the encoding fails, neither register changes.
+            var fdiv = SPLLModel.FDiv;
 
             int fdiv0, fdiv1;
 
-            var read24bitfromreg = GetRegisterValue("SPLL_CON", "RES");
-            bool reg16bits = (read24bitfromreg == 1) ? true : false;
-            var freaddivok = GetFractionalFreq(synmclkin, out fdiv0, out fdiv1, reg16bits);
+            var res = GetRegisterValue("SPLL_CON", "RES");
+            bool reg16bits = res == 1;
+            var fdivok = GetFractionalFreq(fdiv, out fdiv0, out fdiv1, reg16bits);
 
-            if (freaddivok)
+            if (fdivok)
             {
                 if (!reg16bits) WriteField("SPLL_FDIV1", "FDIV", fdiv1);
                 WriteField("SPLL_FDIV0", "FDIV", fdiv0);
@@ -915,9 +910,7 @@ namespace CALVILIX.Controls
                 // FDIV1 0x40 and FDIV0 0x0000 give 0x400000, which is 0.25 of 2^24.
                 if (b16bits) fdiv = ((ushort)(fdiv0Value & 0xffff));else
                 fdiv =(ushort) (fdiv0Value & 0xffff) | (byte)(fdiv1Value & 0xff) << 16;
-                double d = fdiv / maxdiv;
-
-                fdiv =(double) d;
+                fdiv = fdiv / maxdiv;
 
                 // Fractions above one half are read as negative by subtracting 1, so results lie
                 // in (-0.5, 0.5]. For example, 16-bit 0xC000 is 0.75 and becomes -0.25, while
@@ -1586,13 +1579,13 @@ namespace CALVILIX.Controls
             // RecalculateSPLLFreqs.
             var odiv = GetRegisterValue("OUTPUT_DIV", "ODIV");
             int[] odivs = { 1, 2, 3, 4, 6, 8, 12, 16, 20, 28, 40, 56 };
-            var newODIV = 1;
-            if (odiv < 12) newODIV = odivs[odiv];
+            var odivRatio = 1;
+            if (odiv < odivs.Length) odivRatio = odivs[odiv];
             freqCalculationModel.Freq = SPLLModel.LO1OutputFreq;
             // The allowed LO range is the VCO range divided by the output ratio. For example, VCO
             // limits 3000 to 6000 with ratio 8 give 375 to 750.
-            freqCalculationModel.Max_Freq = SPLLLimits.Max_VCOFreq / newODIV;
-            freqCalculationModel.Min_Freq = SPLLLimits.Min_VCOFreq / newODIV;
+            freqCalculationModel.Max_Freq = SPLLLimits.Max_VCOFreq / odivRatio;
+            freqCalculationModel.Min_Freq = SPLLLimits.Min_VCOFreq / odivRatio;
 
             var sfd = new UserControls.Dialogs.SetFrequencyDialog();
             sfd.DataContext = freqCalculationModel;
@@ -1606,7 +1599,7 @@ namespace CALVILIX.Controls
                 {
                     // The LO target is multiplied back by the same ratio inside the calculator, so
                     // OUTPUT_DIV itself is never changed here.
-                    RunLOFreqCalculator(freqCalculationModel.Freq, true, newODIV);
+                    RunLOFreqCalculator(freqCalculationModel.Freq, true, odivRatio);
                 }
                 catch (Exception)
                 {
@@ -1688,9 +1681,9 @@ namespace CALVILIX.Controls
             var rdiv = SPLLModel.RDiv;
             // Starts from the model's R divider and keeps it only if the comparison frequency it
             // gives lies strictly inside the limits; otherwise R falls back to 1.
-            var roundMCLKIn = mclkIn / rdiv;
+            var compFreq = mclkIn / rdiv;
 
-            if (roundMCLKIn > minCompFreq && roundMCLKIn < maxCompFreq)
+            if (compFreq > minCompFreq && compFreq < maxCompFreq)
             {
             }
             else
@@ -1698,15 +1691,15 @@ namespace CALVILIX.Controls
                 rdiv = 1;
             }
 
-            roundMCLKIn = mclkIn / rdiv;
+            compFreq = mclkIn / rdiv;
 
             //Get divisor
             //Calculate frequency
-             var test = freq * odiv;
+             var vcoFreq = freq * odiv;
             // The target VCO is LO × ratio, and the divider ratio is that value over the
             // comparison frequency, computed in decimal. For example, LO 488.125 × 8 = 3905, and
             // 3905 / 20 = 195.25.
-            decimal d = ((decimal) test) / ((decimal) roundMCLKIn);
+            decimal d = ((decimal) vcoFreq) / ((decimal) compFreq);
             // IDiv is the nearest integer and FDiv the signed remainder. For example, 195.25
             // gives IDiv 195 and FDiv 0.25. As in the VCO calculator, a .5 quotient is pinned to
             // the lower integer, so FDiv is +0.5, the sign GetFractionalFromReg decodes.
@@ -1743,12 +1736,12 @@ namespace CALVILIX.Controls
                 var maxVCOFreq = SPLLLimits.Max_VCOFreq;
 
                 var rdiv = SPLLModel.RDiv;
-                var roundMCLKIn = mclkIn / rdiv;
+                var compFreq = mclkIn / rdiv;
 
                 // The same R-divider check as in the LO calculator: the current R is kept only if
                 // SynMclkIn / R lies strictly between the comparison limits, otherwise R becomes
                 // 1.
-                if (roundMCLKIn > minCompFreq && roundMCLKIn < maxCompFreq)
+                if (compFreq > minCompFreq && compFreq < maxCompFreq)
                 {
                 }
                 else
@@ -1756,11 +1749,11 @@ namespace CALVILIX.Controls
                     rdiv = 1;
                 }
 
-                roundMCLKIn = mclkIn / rdiv;
+                compFreq = mclkIn / rdiv;
 
             //Get divisor
             //Calculate frequency
-            decimal d = (decimal) freq / (decimal) roundMCLKIn;
+            decimal d = (decimal) freq / (decimal) compFreq;
             // Round-to-even alone would send an exact .5 to the even neighbour. The floor check
             // below pins .5 cases to the lower integer, so FDiv is always in (-0.5, 0.5], the
             // range GetFractionalFromReg decodes.
@@ -1770,7 +1763,7 @@ namespace CALVILIX.Controls
             var diffd = d - floor;
             // For example, 3910 / 20 = 195.5: rounding gives 196, but the .5 check makes IDiv 195
             // and FDiv +0.5. Likewise 3915 / 20 = 195.75 gives IDiv 196 and FDiv -0.25.
-            if (diffd ==0.5m) im =(int) floor;
+            if (diffd ==0.5m) im = floor;
             var fm = d - im;
 
                 // Model values are set before each setter because the setters read them back from
@@ -1800,14 +1793,14 @@ namespace CALVILIX.Controls
             // The ratio of the requested frequency to MclkIn. Since SynMclkIn = MclkIn × MDiv /
             // SDiv, a good pair makes MDiv divided by this ratio an integer, and that integer
             // becomes SDiv.
-            var divisible32k = freq / mclkIn;
+            var ratio = freq / mclkIn;
             var rpllMin = RPLLLimits.Min_RPLLFreq;
             var rpllMax = RPLLLimits.Max_RPLLFreq;
 
-            var mdiv = (int) 0;
-            var sdiv = (int) 0;
+            int mdiv = 0;
+            int sdiv = 0;
 
-            var lowrest = (double) 1000;
+            double lowestRemainder = 1000;
 
             // M is limited to the values that keep MclkIn × M inside the RPLL frequency limits.
             // For example, MclkIn 10 and limits 100 to 200 allow M from 10 to 20.
@@ -1820,16 +1813,16 @@ namespace CALVILIX.Controls
             mdivi = mdivmiddle;
             while (!(mdivi < minmdiv))
             {
-                double test = mdivi / divisible32k;
-                double rest = Math.Round(test);
+                double exactSDiv = mdivi / ratio;
+                double roundedSDiv = Math.Round(exactSDiv);
 
-                double abtest = Math.Abs(test-rest);
+                double remainder = Math.Abs(exactSDiv - roundedSDiv);
                 // A strict comparison keeps the first best candidate found, so ties favour the
                 // middle and then lower values. For example, with a target of 25 the ratio is 2.5,
                 // M 15 gives exactly 6, and the later exact M 10 does not replace it.
-                if (lowrest > abtest)
+                if (lowestRemainder > remainder)
                 {
-                    mdiv = mdivi; sdiv = (int) (rest); lowrest = abtest;
+                    mdiv = mdivi; sdiv = (int)roundedSDiv; lowestRemainder = remainder;
                 }
 
                 mdivi--;
@@ -1839,13 +1832,13 @@ namespace CALVILIX.Controls
             mdivi = mdivmiddle;
             while (!(mdivi > maxmdiv))
             {
-                double test = mdivi / divisible32k;
-                double rest = Math.Round(test);
+                double exactSDiv = mdivi / ratio;
+                double roundedSDiv = Math.Round(exactSDiv);
 
-                double abtest = Math.Abs(test - rest);
-                if (lowrest > abtest)
+                double remainder = Math.Abs(exactSDiv - roundedSDiv);
+                if (lowestRemainder > remainder)
                 {
-                    mdiv = mdivi; sdiv = (int) (rest); lowrest = abtest;
+                    mdiv = mdivi; sdiv = (int)roundedSDiv; lowestRemainder = remainder;
                 }
 
                 mdivi++;
@@ -1853,13 +1846,12 @@ namespace CALVILIX.Controls
 
             // Any nonzero remainder means MclkIn × M / S cannot reach the request exactly; the
             // user is told the frequency was rounded unless ignoreWarning is set.
-            if (lowrest > 0)
+            if (lowestRemainder > 0)
             {
-                string tt = ("Frequency Rounded");
                 MessageDialogModel md = new MessageDialogModel
                 {
                     Title = "CALVILIX Info",
-                    Text = tt,
+                    Text = "Frequency Rounded",
                     IconType = MessageDialogIconEnum.Info,
                     ButtonType = MessageDialogButtonEnum.OK
                 };
@@ -2211,7 +2203,7 @@ namespace CALVILIX.Controls
         {
             // A new calculator is built on every run and kept in _calculator, because
             // WriteSpursAvoidanceOperation writes the results of the last calculation.
-            _calculator = new CALVILIX.Tools.SpurAvoidanceCalculator();
+            _calculator = new SpurAvoidanceCalculator();
 
 
             double mclkIn = SpurAvoidanceSettings.MclkIn;
@@ -2438,7 +2430,6 @@ namespace CALVILIX.Controls
             // IsUpdateRegister stays raised for the whole loop, so any WriteField reached from a
             // recalculation or callback is dropped instead of writing back.
             IsUpdateRegister = true;
-            var list = this.ReadBackControls.ReadControls;
             foreach (var reg in _cbus.Registers)
             {
                 // Registers are visited in map order, and each one triggers its dependent
@@ -2459,25 +2450,23 @@ namespace CALVILIX.Controls
         {
             // Register lookup is by exact name; an unknown register or field throws instead of
             // returning a default.
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null)
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
-            if (!regList.Fields.ContainsKey(fieldName))
+            if (!reg.Fields.ContainsKey(fieldName))
             {
-                string str = string.Format("Field {0} does not exists in register {1}", fieldName, regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Field {0} does not exists in register {1}", fieldName, regName));
             }
 
-            var field = regList.Fields[fieldName];
+            var field = reg.Fields[fieldName];
             if (field == null) throw new Exception("Register field error");
 
             // Field masks are stored unshifted, so the value is shifted down before masking. For
             // example, a register value of 0x2A with a field at position 4 and mask 0x7 gives 2.
-            return (regList.Value >> field.Position) & field.Mask;
+            return (reg.Value >> field.Position) & field.Mask;
         }
 
         /// <summary>
@@ -2488,14 +2477,13 @@ namespace CALVILIX.Controls
         private int GetRegisterValue(string regName)
         {
             // Returns the whole shadow value of the register without masking or shifting.
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null)
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
-            return regList.Value;
+            return reg.Value;
         }
 
         /// <summary>
@@ -2543,22 +2531,22 @@ namespace CALVILIX.Controls
             string patternName = "_RD";
             var equiRegName = regName;
             // Unknown names return silently, unlike the GetRegisterValue lookups, which throw.
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null) return;
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null) return;
             IsReadOperation = true;
             int value = 0;
             // Reads from the chip, then stores the value in the read register's shadow before the
             // recalculation and callbacks run.
-            ReadRegister(regList.Name, ref value);
-            regList.Value = value;
+            ReadRegister(reg.Name, ref value);
+            reg.Value = value;
             string writeRegNameEqui = equiRegName;
 
 
             // Recalculation and callbacks run with IsUpdateRegister raised, so they cannot trigger
             // new writes.
             IsUpdateRegister = true;
-            UpdateFromSetRegister(regList.Name);
-            ExecuteReadBackControls(regList.Name, value);
+            UpdateFromSetRegister(reg.Name);
+            ExecuteReadBackControls(reg.Name, value);
             IsUpdateRegister = false;
             // Strips the trailing "_RD" from the name to find the matching writable register. For
             // example, "REF_ISR_RD" becomes "REF_ISR" and "SPLL_RDIV_RD" becomes "SPLL_RDIV".
@@ -2651,11 +2639,11 @@ namespace CALVILIX.Controls
             string patternName = "_RD";
             List<ES0003U.Business.RegisterModels.Register> regs = new List<ES0003U.Business.RegisterModels.Register>();
 
-            foreach (var registe in _cbus.Registers)
+            foreach (var reg in _cbus.Registers)
             {
                 // Only registers typed "r" are read; each is then mirrored into its non-"_RD"
                 // counterpart like a single read.
-                if (registe.Type == "r") regs.Add(registe);
+                if (reg.Type == "r") regs.Add(reg);
             }
 
             IsReadOperation = true;
@@ -2865,15 +2853,15 @@ namespace CALVILIX.Controls
         public void WriteField(string regName, string fieldName, bool? value)
         {
             // A null or false value writes 0, and only true writes 1.
-            int value2 = 0;
-            if (value == true) value2 = 1;
+            int fieldValue = 0;
+            if (value == true) fieldValue = 1;
 
             if (!IsUpdateRegister)
             {
-                InternalWriteField(regName, fieldName, value2);
+                InternalWriteField(regName, fieldName, fieldValue);
                 IsUpdateRegister = true;
                 UpdateFromSetRegister(regName);
-                ExecuteReadBackControls(regName, fieldName, value2);
+                ExecuteReadBackControls(regName, fieldName, fieldValue);
                 IsUpdateRegister = false;
             }
         }
@@ -2894,27 +2882,27 @@ namespace CALVILIX.Controls
         {
             if (!IsUpdateRegister)
             {
-                int value2 = 0;
-                bool ivalable = false;
+                int fieldValue = 0;
+                bool isParsed = false;
 
                 try
                 {
                     // The text is parsed as hexadecimal. For example, "1F" writes 31. Text that
                     // does not parse throws, while an empty call during an update is dropped like
                     // the other overloads.
-                    value2 = Convert.ToInt32(value, 16);
-                    ivalable = true;
+                    fieldValue = Convert.ToInt32(value, 16);
+                    isParsed = true;
                 }
                 catch (Exception)
                 {
                 }
 
-                if (ivalable)
+                if (isParsed)
                 {
-                    InternalWriteField(regName, fieldName, value2);
+                    InternalWriteField(regName, fieldName, fieldValue);
                     IsUpdateRegister = true;
                     UpdateFromSetRegister(regName);
-                    ExecuteReadBackControls(regName, fieldName, value2);
+                    ExecuteReadBackControls(regName, fieldName, fieldValue);
                     IsUpdateRegister = false;
                 }
                 else
@@ -2963,35 +2951,33 @@ namespace CALVILIX.Controls
         /// <param name="value">Value read</param>
         private void InternalReadRegister(string regName, ref int value)
         {
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null)
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
             bool ret = false;
 
 
             // Eight-bit registers are read as a byte and all others as a 16-bit word; either way
             // the result is widened into value.
-            if (regList.Size == 8)
+            if (reg.Size == 8)
             {
                 byte v = 0;
-                ret = _cbus.Read(regList.Name, out v);
+                ret = _cbus.Read(reg.Name, out v);
                 value = v;
             }
             else
             {
                 ushort v = 0;
-                ret = _cbus.Read(regList.Name, out v);
+                ret = _cbus.Read(reg.Name, out v);
                 value = v;
             }
 
             // A failed CBus read throws, naming the register.
             if (!ret)
             {
-                string str = string.Format("Failed to read CBUS register {0}", regList.Name);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Failed to read CBUS register {0}", reg.Name));
             }
         }
 
@@ -3002,16 +2988,15 @@ namespace CALVILIX.Controls
         /// <param name="value">Value to set</param>
         private void InternalWriteField(string regName, int value)
         {
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null)
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
             // The value is masked to the register width before storing. For example, with Size 8,
             // 0x1FF is stored as 0xFF.
-            regList.Value = value & ((1 << (regList.Size)) - 1);
+            reg.Value = value & ((1 << (reg.Size)) - 1);
 
             // The chip is written only when auto-write or an explicit write operation is on;
             // otherwise only the shadow changes.
@@ -3019,19 +3004,18 @@ namespace CALVILIX.Controls
             {
                 bool ret = false;
 
-                if (regList.Size == 8)
+                if (reg.Size == 8)
                 {
-                    ret = _cbus.Write(regList.Name, (byte)regList.Value);
+                    ret = _cbus.Write(reg.Name, (byte)reg.Value);
                 }
                 else
                 {
-                    ret = _cbus.Write(regList.Name, (ushort)regList.Value);
+                    ret = _cbus.Write(reg.Name, (ushort)reg.Value);
                 }
 
                 if (!ret)
                 {
-                    string str = string.Format("Failed to write CBUS register {0}", regList.Name);
-                    throw new Exception(str);
+                    throw new Exception(string.Format("Failed to write CBUS register {0}", reg.Name));
                 }
             }
         }
@@ -3044,33 +3028,31 @@ namespace CALVILIX.Controls
         /// <param name="value">Value to set</param>
         private void InternalWriteField(string regName, string fieldName, int value)
         {
-            var regList = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
-            if (regList == null)
+            var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
+            if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
-            if (!regList.Fields.ContainsKey(fieldName))
+            if (!reg.Fields.ContainsKey(fieldName))
             {
-                string str = string.Format("Field {0} does not exists in register {1}", fieldName, regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Field {0} does not exists in register {1}", fieldName, regName));
             }
 
-            var field = regList.Fields[fieldName];
+            var field = reg.Fields[fieldName];
             if (field == null) throw new Exception("Register field error");
 
-            var tmp = regList.Value;
+            var merged = reg.Value;
             // Clears the field's bits, then ORs in the masked value. For example, register 0x5A,
             // field at position 4 with mask 0x7, and value 2: 0x5A & ~0x70 = 0x0A, then OR 0x20 =
             // 0x2A.
-            tmp &= ~(field.Mask << field.Position);
-            tmp |= ((value & field.Mask) << field.Position);
+            merged &= ~(field.Mask << field.Position);
+            merged |= ((value & field.Mask) << field.Position);
 
 
             // The merged value is cut to the register width before storing, just like a
             // whole-register write.
-            regList.Value = tmp & ((1 << (regList.Size)) - 1);
+            reg.Value = merged & ((1 << (reg.Size)) - 1);
 
             // The whole register, not just the field, is sent, so every other field's shadow bits
             // reach the chip as well.
@@ -3078,19 +3060,18 @@ namespace CALVILIX.Controls
             {
                 bool ret = false;
 
-                if (regList.Size == 8)
+                if (reg.Size == 8)
                 {
-                    ret = _cbus.Write(regList.Name, (byte)regList.Value);
+                    ret = _cbus.Write(reg.Name, (byte)reg.Value);
                 }
                 else
                 {
-                    ret = _cbus.Write(regList.Name, (ushort)regList.Value);
+                    ret = _cbus.Write(reg.Name, (ushort)reg.Value);
                 }
 
                 if (!ret)
                 {
-                    string str = string.Format("Failed to write CBUS register {0}", regList.Name);
-                    throw new Exception(str);
+                    throw new Exception(string.Format("Failed to write CBUS register {0}", reg.Name));
                 }
             }
         }
@@ -3126,8 +3107,7 @@ namespace CALVILIX.Controls
             var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
             if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
             // The shadow is set to the given value before callbacks run, so callbacks that read
@@ -3141,17 +3121,16 @@ namespace CALVILIX.Controls
                     bool found = reg.Fields.ContainsKey(readControl.FieldName);
                     if (!found)
                     {
-                        string str = string.Format("Field not found {0} {1}", regName, readControl.FieldName);
-                        throw new System.Exception(str);
+                        throw new System.Exception(string.Format("Field not found {0} {1}", regName, readControl.FieldName));
                     }
 
                     var field = reg.Fields[readControl.FieldName];
 
                     // Field callbacks get their field extracted from the value, and whole-register
                     // callbacks get the full value.
-                    int value2 = (value >> field.Position) & field.Mask;
+                    int fieldValue = (value >> field.Position) & field.Mask;
 
-                    readControl.ReadBackAction(value2);
+                    readControl.ReadBackAction(fieldValue);
                 }
                 else
                 {
@@ -3190,8 +3169,7 @@ namespace CALVILIX.Controls
             var reg = _cbus.Registers.FirstOrDefault(o => o.Name == regName);
             if (reg == null)
             {
-                string str = string.Format("Register {0} does not exists", regName);
-                throw new System.Exception(str);
+                throw new System.Exception(string.Format("Register {0} does not exists", regName));
             }
 
             // A field missing from the register map throws only when at least one callback exists
@@ -3199,8 +3177,7 @@ namespace CALVILIX.Controls
             var hasField = reg.Fields.ContainsKey(fieldName);
             if (!hasField)
             {
-                string str = string.Format("Field not found {0} {1}", regName, fieldName);
-                throw new Exception(str);
+                throw new Exception(string.Format("Field not found {0} {1}", regName, fieldName));
             }
 
             var field = reg.Fields[fieldName];
@@ -3208,11 +3185,11 @@ namespace CALVILIX.Controls
             // Merges the field into the shadow the same way InternalWriteField does, so the
             // callbacks below read the updated register.
             int val = ((value & field.Mask) << field.Position);
-            int tmp = reg.Value;
-            tmp &= ~(field.Mask << field.Position);
-            tmp |= val;
+            int merged = reg.Value;
+            merged &= ~(field.Mask << field.Position);
+            merged |= val;
 
-            reg.Value = tmp;
+            reg.Value = merged;
 
             foreach (var readControl in listFound)
             {
@@ -3222,9 +3199,8 @@ namespace CALVILIX.Controls
                     // same register are skipped.
                     if (readControl.FieldName == fieldName)
                     {
-                        bool found = reg.Fields.ContainsKey(readControl.FieldName);
                         var readfield = reg.Fields[readControl.FieldName];
-                        var v = (tmp >> readfield.Position) & readfield.Mask;
+                        var v = (merged >> readfield.Position) & readfield.Mask;
                         readControl.ReadBackAction(v);
                     }
                 }
@@ -3242,7 +3218,7 @@ namespace CALVILIX.Controls
         /// Result holder for the last spur calculation; null until CalculateSpursAvoidanceOperation
         /// runs, which is the condition WriteSpursAvoidanceOperation checks.
         /// </summary>
-        CALVILIX.Tools.SpurAvoidanceCalculator _calculator = null;
+        SpurAvoidanceCalculator _calculator = null;
 
         /// <summary>
         /// Waits the time.
@@ -3253,7 +3229,7 @@ namespace CALVILIX.Controls
         }
         #endregion
 
-        #region File Operattions
+        #region File Operations
 
         /// <summary>
         /// Saves the modified registers.
@@ -3286,19 +3262,18 @@ namespace CALVILIX.Controls
             // write command runs.
             ES0003U.Common.TextFileManager.ReadFile(filename, out regList);
             var listRegs = ES0003U.Business.Tools.RegisterSerialiser.DeserializeRegister(regList);
-            foreach (var tmp_reg in listRegs)
+            foreach (var loadedReg in listRegs)
             {
-                var reg = _cbus.Registers.FirstOrDefault(o => o.Name == tmp_reg.Name);
+                var reg = _cbus.Registers.FirstOrDefault(o => o.Name == loadedReg.Name);
                 // The first unknown register name stops the load and shows its name. Registers
                 // read before it keep their new shadow values, but the controls are not refreshed.
                 if (reg == null)
                 {
                     ok = false;
-                    string str = string.Format("Register name not found {0}", tmp_reg.Name);
                     MessageDialogModel md = new MessageDialogModel
                     {
                         Title = "CALVILIX Info",
-                        Text = str,
+                        Text = string.Format("Register name not found {0}", loadedReg.Name),
                         IconType = MessageDialogIconEnum.Info,
                         ButtonType = MessageDialogButtonEnum.OK
                     };
@@ -3309,18 +3284,17 @@ namespace CALVILIX.Controls
                 var index = _cbus.Registers.IndexOf(reg);
 
                 // Values are stored without masking to the register width.
-                _cbus.Registers[index].Value = tmp_reg.Value;
+                _cbus.Registers[index].Value = loadedReg.Value;
 
             }
             // Controls and derived frequencies are refreshed only when every name was found.
             if (ok)
             {
                 UpdateControls();
-                string str = string.Format("File loaded");
                 MessageDialogModel md = new MessageDialogModel
                 {
                     Title = "CALVILIX Info",
-                    Text = str,
+                    Text = "File loaded",
                     IconType = MessageDialogIconEnum.Info,
                     ButtonType = MessageDialogButtonEnum.OK
                 };
