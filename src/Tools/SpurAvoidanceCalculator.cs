@@ -141,7 +141,6 @@ namespace CALVILIX.Tools
         private List<int> Divider(double freq)
         {
             int i = 0;
-            int divider = 0;
             int size = _outputDividers.Count;
 
             List<int> divider_records = new List<int>();
@@ -166,8 +165,7 @@ namespace CALVILIX.Tools
         private double modulo(double val1, double mod_val)
         {
             int val_int = (int)(val1 / mod_val);
-            double mod_res = val1 - val_int * mod_val;
-            return mod_res;
+            return val1 - val_int * mod_val;
         }
 
         /// <summary>
@@ -181,7 +179,7 @@ namespace CALVILIX.Tools
         {
             double spur_val;
             double comp = refval * M / P;
-            double f = modulo(freq + (double)1.0, comp);
+            double f = modulo(freq + 1.0, comp);
             if (f <= 2.0)
             {
                 spur_val = Math.Abs(f - 1.0) * 1e3;
@@ -195,7 +193,7 @@ namespace CALVILIX.Tools
 
         /// <summary>
         /// Applies the same test to four times freq against multiples of refval * M / 2. The +4
-        /// shift accepts offsets of -4..+4, and |f1 - 4| * 250 maps them to 0..1000 on either side
+        /// shift accepts offsets of -4..+4, and |f - 4| * 250 maps them to 0..1000 on either side
         /// of a multiple, as ClockSpur does. With refval 20 and M 25 the step is 250, and freq 500
         /// gives 2004 mod 250 = 4, a score of 0.
         /// </summary>
@@ -208,8 +206,7 @@ namespace CALVILIX.Tools
             double f = modulo(freq4 + 4.0, res); /* Fix for bug 77540  changed -2.0 to +4.0 */
             if (f <= 8.0)
             {
-                double f1 = modulo(freq4 + 4.0, res); /* Fix for bug 77540 changed-2.0 to +4.0 */
-                spur_val = Math.Abs(f1 - 4.0) * 250;
+                spur_val = Math.Abs(f - 4.0) * 250;
             }
             else
             {
@@ -242,8 +239,7 @@ namespace CALVILIX.Tools
                     res--;
                 }
             }
-            double dres = res;
-            return dres;
+            return res;
         }
 
         /// <summary>
@@ -260,8 +256,7 @@ namespace CALVILIX.Tools
                     res++;
                 }
             }
-            double dres = res;
-            return dres;
+            return res;
         }
 
         /// <summary>
@@ -312,7 +307,7 @@ namespace CALVILIX.Tools
             double bs_val;
             int i;
             int fbit = 0;
-            int tmp;
+            int hit;
 
             for (i = 0; i < SPUR_FRAC_TAB_LEN; i++) /* fix for bug 20781 */
             {
@@ -346,24 +341,24 @@ namespace CALVILIX.Tools
 
             for (i = 0; i < SPUR_FRAC_TAB_LEN; i++)
             {
-                tmp = 0;
+                hit = 0;
 
                 // An entry is a hit when its distance from the fraction is within thr *
                 // factor_rate / (den * factor). For comp 62.5, thr is 0.04: entry 0 allows 0.088,
                 // entry 1 allows 0.02 and the 2/5 entry allows 0.0008.
                 if (abs_lf((double)SpurFracNumTab[i] / (double)SpurFracDenumTab[i] - frac_val_tmp[i]) <= ((thr * factor_rate[i]) / (SpurFracDenumTab[i] * (double)factor[i]))) /* fix for bug 20781 */
                 {
-                    tmp = 1;
+                    hit = 1;
                 }
 
                 // fbit ends up as 1 if any entry hit.
-                fbit |= tmp;
+                fbit |= hit;
                 /* code for boundary spur (Frac mode) */
                 /* Fix for Bug 77407., Negative numbers are not handled correctly in SpurFracNumTab[] */
-                fbit_tmp[i] = tmp;
-                // Multiplying by tmp zeroes the distance for non-hits. For hits it is the fraction
+                fbit_tmp[i] = hit;
+                // Multiplying by hit zeroes the distance for non-hits. For hits it is the fraction
                 // gap turned back into a frequency distance by multiplying by comp.
-                delta_fm_tmp[i] = abs_lf(tmp * comp * ((double)SpurFracNumTab[i] / (double)SpurFracDenumTab[i] - frac_val_tmp[i])); /* fix for bug 20781 */
+                delta_fm_tmp[i] = abs_lf(hit * comp * ((double)SpurFracNumTab[i] / (double)SpurFracDenumTab[i] - frac_val_tmp[i])); /* fix for bug 20781 */
             }
 
             // Hits are weighted by their denominator and non-hits are pushed up by 1e6, so the
@@ -434,23 +429,23 @@ namespace CALVILIX.Tools
             {
                 for (int ref_val_table_index = 0; ref_val_table_index < ref_val_table_size; ref_val_table_index++)
                 {
-                    RefSettings settings = refValTable[ref_val_table_index]; ;
+                    RefSettings settings = refValTable[ref_val_table_index];
                     double mdiv = settings.MDiv;
                     double sdiv = settings.SDiv;
 
-                    double tmp1 = BoundarySpur(freq, mdiv, sdiv, divider_records[divider_index], refval, 0);
-                    double tmp2 = VCOSpur(freq, mdiv, sdiv, refval);
-                    double tmp3 = ClockSpur(freq, mdiv, sdiv, refval);
+                    double boundary_spur = BoundarySpur(freq, mdiv, sdiv, divider_records[divider_index], refval, 0);
+                    double vco_spur = VCOSpur(freq, mdiv, sdiv, refval);
+                    double clock_spur = ClockSpur(freq, mdiv, sdiv, refval);
 
-                    spur_val = tmp1;
-                    if (spur_val > tmp2)
+                    spur_val = boundary_spur;
+                    if (spur_val > vco_spur)
                     {
-                        spur_val = tmp2;
+                        spur_val = vco_spur;
                     }
 
-                    if (spur_val > tmp3)
+                    if (spur_val > clock_spur)
                     {
-                        spur_val = tmp3;
+                        spur_val = clock_spur;
                     }
 
                     // The test is strictly greater, so a score of exactly 5500 does not qualify.
@@ -473,24 +468,24 @@ namespace CALVILIX.Tools
             {
                 for (int ref_val_table_index = 0; ref_val_table_index < ref_val_table_size; ref_val_table_index++)
                 {
-                    RefSettings settings = refValTable[ref_val_table_index]; ;
+                    RefSettings settings = refValTable[ref_val_table_index];
                     double mdiv = settings.MDiv;
                     double sdiv = settings.SDiv;
 
-                    double tmp1 = BoundarySpur(freq, mdiv, sdiv, divider_records[divider_index], refval, 1);
-                    double tmp2 = VCOSpur(freq, mdiv, sdiv, refval);
-                    double tmp3 = ClockSpur(freq, mdiv, sdiv, refval);
+                    double boundary_spur = BoundarySpur(freq, mdiv, sdiv, divider_records[divider_index], refval, 1);
+                    double vco_spur = VCOSpur(freq, mdiv, sdiv, refval);
+                    double clock_spur = ClockSpur(freq, mdiv, sdiv, refval);
 
-                    spur_val = tmp1;
+                    spur_val = boundary_spur;
 
-                    if (spur_val > tmp2)
+                    if (spur_val > vco_spur)
                     {
-                        spur_val = tmp2;
+                        spur_val = vco_spur;
                     }
 
-                    if (spur_val > tmp3)
+                    if (spur_val > clock_spur)
                     {
-                        spur_val = tmp3;
+                        spur_val = clock_spur;
                     }
 
                     if (spur_val > SPUR_THRESHOLD)
@@ -543,22 +538,19 @@ namespace CALVILIX.Tools
             _targetFreq = targetFreq;
             _is16Bits = is16Bits;
 
-            int divderReg = 0;
-            double cmf = targetFreq;
 
             // A fresh instance on every call, so no divider choice from an earlier call survives
             // when MPcomb finds no candidate.
             _spurFreqSetting = new SpurFreqValue();
 
             // create divider table 
-            List<int> divider_records = Divider(cmf);
+            List<int> divider_records = Divider(targetFreq);
 
             // Get reference settings associated with frequency
-            List<RefSettings> ref_vals = GetRefVals(cmf);
+            List<RefSettings> ref_vals = GetRefVals(targetFreq);
 
-            double mclk_in = mclkIn;
             // iterate the M,P combination to determine spur table value 
-            MPcomb(cmf, ref_vals, divider_records, mclk_in);
+            MPcomb(targetFreq, ref_vals, divider_records, mclkIn);
 
             // Steps to calculate integer and fractional control words after getting M, P, OD 
             Frequencies();
@@ -589,13 +581,12 @@ namespace CALVILIX.Tools
             // word. Continuing the example, -0.0769 becomes -1290555.08.
             f_31_0 = _spurFreqSetting.N - round(_spurFreqSetting.N);
             f_31_0 = f_31_0 * 16777216.0;
-            double t = f_31_0;
 
             // Forces an odd word. The floor is kept when it is odd; otherwise the ceiling is
             // taken, and if that is still even (the value was already an even integer) 1 is added.
             // Here floor -1290556 is even, so ceil -1290555 is taken and, being odd, kept. Because
             // modulo keeps the sign, negatives test as 0 or -1 and the even check still holds.
-            t = floor(f_31_0);
+            double t = floor(f_31_0);
 
             if (modulo(t, 2) == 0)
             {
@@ -644,7 +635,6 @@ namespace CALVILIX.Tools
         /// </summary>
         private int GetOutputDividerRegSetting(int divider)
         {
-            int out_val;
             int val = 0;
             int i = 0;
             int len = _outputDividers.Count;
@@ -658,8 +648,7 @@ namespace CALVILIX.Tools
                 }
             }
 
-            out_val = val & 0x0F;
-            return out_val;
+            return val & 0x0F;
         }
 
         /// <summary>
