@@ -178,9 +178,8 @@ namespace CALVILIX.Helpers
             // part. The decimal separator follows the current culture.
             for (int i = 0; i <= 0x3F; i++)
             {
-                double val = (double)(((double)(i + 1)) * 12.5);
-                string str = string.Format("{0}uA", val);
-                ComboSpllBleedSet.Add(str);
+                double val = (i + 1) * 12.5;
+                ComboSpllBleedSet.Add(string.Format("{0}uA", val));
             }
 
             DefaultComboSpllCpBiasValue = 0;
@@ -202,8 +201,7 @@ namespace CALVILIX.Helpers
             for (int i = 0; i <= 47; i++)
             {
                 int val = (i + 1) * 50;
-                string str = string.Format("{0}uA", val);
-                ComboSpllCpCpi.Add(str);
+                ComboSpllCpCpi.Add(string.Format("{0}uA", val));
             }
 
             DefaultComboSpllPdPdPulseWidthValue = 0;
@@ -229,8 +227,7 @@ namespace CALVILIX.Helpers
             for (int i = 0; i <= 47; i++)
             {
                 int val = (i + 1) * 50;
-                string str = string.Format("{0}uA", val);
-                ComboSpllEvcoFlckFlckCpi.Add(str);
+                ComboSpllEvcoFlckFlckCpi.Add(string.Format("{0}uA", val));
             }
 
             DefaultComboOutputDivOdivValue = 0;
@@ -278,9 +275,7 @@ namespace CALVILIX.Helpers
         /// </summary>
         public static int ComboSelectedIndexToValue(string comboName, int value)
         {
-            int retVal = value;
-
-            return retVal;
+            return value;
         }
 
         /// <summary>
@@ -288,9 +283,7 @@ namespace CALVILIX.Helpers
         /// </summary>
         public static int ValueToComboSelectedIndex(string comboName, int value)
         {
-            int retVal = value;
-
-            return retVal;
+            return value;
         }
 
         /// <summary>
@@ -299,9 +292,7 @@ namespace CALVILIX.Helpers
         /// </summary>
         public static int ComboSpllConModeSelectedIndexToValue(int value)
         {
-            int retVal = 0;
-
-            retVal = value;
+            int retVal = value;
 
             if (value == 1)
                 retVal = 2;

@@ -698,18 +698,15 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void ref_mclk_freq_freq_textbox_WriteControl(int value)
         {
-            string newfreq_id = string.Format("{0,2:X2}", value);
-            _ref_mclk_freq_freq_textbox.Text = newfreq_id;
+            _ref_mclk_freq_freq_textbox.Text = string.Format("{0,2:X2}", value);
         }
         private void ref_pll_mdiv_mdiv_textbox_WriteControl(int value)
         {
-            string newMdiv_id = string.Format("{0,2:X2}", value);
-            _ref_pll_mdiv_mdiv_textbox.Text = newMdiv_id;
+            _ref_pll_mdiv_mdiv_textbox.Text = string.Format("{0,2:X2}", value);
         }
         private void ref_rvco_bias_cal_bias_textbox_WriteControl(int value)
         {
-            string newbiasCal_id = string.Format("{0,2:X2}", value);
-            _ref_rvco_bias_cal_bias_textbox.Text = newbiasCal_id;
+            _ref_rvco_bias_cal_bias_textbox.Text = string.Format("{0,2:X2}", value);
         }
         /// <summary>
         /// This is the four-digit variant: {0,4:X4} pads to at least four hex digits, so 255 shows
@@ -718,37 +715,31 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void ref_rvco_freq_cal_freq_textbox_WriteControl(int value)
         {
-            string newfreq_id = string.Format("{0,4:X4}", value);
-            _ref_rvco_freq_cal_freq_textbox.Text = newfreq_id;
+            _ref_rvco_freq_cal_freq_textbox.Text = string.Format("{0,4:X4}", value);
         }
         private void ref_rvco_amp_cal_amp_textbox_WriteControl(int value)
         {
-            string newampCal_id = string.Format("{0,2:X2}", value);
-            _ref_rvco_amp_cal_amp_textbox.Text = newampCal_id;
+            _ref_rvco_amp_cal_amp_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         private void syn_mclk_freq_freq_textbox_WriteControl(int value)
         {
-            string newfreq_id = string.Format("{0,2:X2}", value);
-            _syn_mclk_freq_freq_textbox.Text = newfreq_id;
+            _syn_mclk_freq_freq_textbox.Text = string.Format("{0,2:X2}", value);
         }      
 
         private void syn_sdiv_sdiv_textbox_WriteControl(int value)
         {
-            string newSdiv_id = string.Format("{0,2:X2}", value);
-            _syn_sdiv_sdiv_textbox.Text = newSdiv_id;
+            _syn_sdiv_sdiv_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         private void spll_idiv_idiv_textbox_WriteControl(int value)
         {
-            string newIMdiv_id = string.Format("{0,4:X4}", value);
-            _spll_idiv_idiv_textbox.Text = newIMdiv_id;
+            _spll_idiv_idiv_textbox.Text = string.Format("{0,4:X4}", value);
         }
 
         private void spll_fdiv0_fdiv_textbox_WriteControl(int value)
         {
-            string newIFdiv_id = string.Format("{0,4:X4}", value);
-            _spll_fdiv0_fdiv_textbox.Text = newIFdiv_id;
+            _spll_fdiv0_fdiv_textbox.Text = string.Format("{0,4:X4}", value);
         }
 
         /// <summary>
@@ -757,50 +748,42 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void spll_fdiv1_fdiv_textbox_WriteControl(int value)
         {
-            string newRFdiv_id = string.Format("{0,2:X2}", value);
-            _spll_fdiv1_fdiv_textbox.Text = newRFdiv_id;
+            _spll_fdiv1_fdiv_textbox.Text = string.Format("{0,2:X2}", value);
         }       
 
         private void spll_rdiv_rdiv_textbox_WriteControl(int value)
         {
-            string newRmdiv_id = string.Format("{0,4:X4}", value);
-            _spll_rdiv_rdiv_textbox.Text = newRmdiv_id;
+            _spll_rdiv_rdiv_textbox.Text = string.Format("{0,4:X4}", value);
         }
 
         private void spll_evco_settle_time_textbox_WriteControl(int value)
         {
-            string newsettleTime_id = string.Format("{0,2:X2}", value);
-            _spll_evco_settle_time_textbox.Text = newsettleTime_id;
+            _spll_evco_settle_time_textbox.Text = string.Format("{0,2:X2}", value);
         }       
 
         private void spll_evco_flck_period_textbox_WriteControl(int value)
         {
-            string newflckPeriod_id = string.Format("{0,2:X2}", value);
-            _spll_evco_flck_period_textbox.Text = newflckPeriod_id;
+            _spll_evco_flck_period_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         private void scp_updn_cal_updn_textbox_WriteControl(int value)
         {
-            string newUpDnCal_id = string.Format("{0,2:X2}", value);
-            _scp_updn_cal_updn_textbox.Text = newUpDnCal_id;
+            _scp_updn_cal_updn_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         private void svco_freq_cal_freq_textbox_WriteControl(int value)
         {
-            string newsvFreqCal_id = string.Format("{0,4:X4}", value);
-            _svco_freq_cal_freq_textbox.Text = newsvFreqCal_id;
+            _svco_freq_cal_freq_textbox.Text = string.Format("{0,4:X4}", value);
         }
 
         private void svco_amp_cal_amp_textbox_WriteControl(int value)
         {
-            string newsvAmpCal_id = string.Format("{0,2:X2}", value);
-            _svco_amp_cal_amp_textbox.Text = newsvAmpCal_id;
+            _svco_amp_cal_amp_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         private void scp_abs_cal_abs_textbox_WriteControl(int value)
         {
-            string newscpAbsCal_id = string.Format("{0,2:X2}", value);
-            _scp_abs_cal_abs_textbox.Text = newscpAbsCal_id;
+            _scp_abs_cal_abs_textbox.Text = string.Format("{0,2:X2}", value);
         }
 
         /// <summary>
@@ -849,7 +832,7 @@ namespace CALVILIX.UserControls
         {
             // ConditionTextBox gates every text-box write in the same way. Clearing it turns off
             // all text-box writes at once, while checkboxes and combos keep writing.
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("REF_MCLK_FREQ", "FREQ", _ref_mclk_freq_freq_textbox.Text);
             }
@@ -887,7 +870,7 @@ namespace CALVILIX.UserControls
 
         private void ref_pll_mdiv_mdiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("REF_PLL_MDIV", "MDIV", _ref_pll_mdiv_mdiv_textbox.Text);
             }
@@ -895,7 +878,7 @@ namespace CALVILIX.UserControls
 
         private void ref_rvco_bias_cal_bias_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("REF_RVCO_BIAS_CAL", "BIAS", _ref_rvco_bias_cal_bias_textbox.Text);
             }
@@ -908,7 +891,7 @@ namespace CALVILIX.UserControls
 
         private void ref_rvco_freq_cal_freq_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("REF_RVCO_FREQ_CAL", "FREQ", _ref_rvco_freq_cal_freq_textbox.Text);
             }
@@ -916,7 +899,7 @@ namespace CALVILIX.UserControls
 
         private void ref_rvco_amp_cal_amp_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("REF_RVCO_AMP_CAL", "AMP", _ref_rvco_amp_cal_amp_textbox.Text);
             }
@@ -973,7 +956,7 @@ namespace CALVILIX.UserControls
 
         private void syn_mclk_freq_freq_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SYN_MCLK_FREQ", "FREQ", _syn_mclk_freq_freq_textbox.Text);
             }
@@ -1035,7 +1018,7 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void syn_sdiv_sdiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SYN_SDIV", "SDIV", _syn_sdiv_sdiv_textbox.Text);
             }
@@ -1052,7 +1035,7 @@ namespace CALVILIX.UserControls
 
         private void spll_idiv_idiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_IDIV", "IDIV", _spll_idiv_idiv_textbox.Text);
             }
@@ -1060,7 +1043,7 @@ namespace CALVILIX.UserControls
 
         private void spll_fdiv0_fdiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_FDIV0", "FDIV", _spll_fdiv0_fdiv_textbox.Text);
             }
@@ -1068,7 +1051,7 @@ namespace CALVILIX.UserControls
 
         private void spll_fdiv1_fdiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_FDIV1", "FDIV", _spll_fdiv1_fdiv_textbox.Text);
             }
@@ -1086,7 +1069,7 @@ namespace CALVILIX.UserControls
 
         private void spll_rdiv_rdiv_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_RDIV", "RDIV", _spll_rdiv_rdiv_textbox.Text);
             }
@@ -1094,7 +1077,7 @@ namespace CALVILIX.UserControls
 
         private void spll_evco_settle_time_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_EVCO_SETTLE", "TIME", _spll_evco_settle_time_textbox.Text);
             }
@@ -1116,7 +1099,7 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void spll_evco_flck_period_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SPLL_EVCO_FLCK", "PERIOD", _spll_evco_flck_period_textbox.Text);
             }
@@ -1124,7 +1107,7 @@ namespace CALVILIX.UserControls
 
         private void scp_updn_cal_updn_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SCP_UPDN_CAL", "UPDN", _scp_updn_cal_updn_textbox.Text);
             }
@@ -1147,7 +1130,7 @@ namespace CALVILIX.UserControls
 
         private void svco_freq_cal_freq_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SVCO_FREQ_CAL", "FREQ", _svco_freq_cal_freq_textbox.Text);
             }
@@ -1155,7 +1138,7 @@ namespace CALVILIX.UserControls
 
         private void svco_amp_cal_amp_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SVCO_AMP_CAL", "AMP", _svco_amp_cal_amp_textbox.Text);
             }
@@ -1163,7 +1146,7 @@ namespace CALVILIX.UserControls
 
         private void scp_abs_cal_abs_textbox_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (ConditionTextBox == true)
+            if (ConditionTextBox)
             {
                 _es9400Sheet.WriteField("SCP_ABS_CAL", "ABS", _scp_abs_cal_abs_textbox.Text);
             }

@@ -76,20 +76,20 @@ namespace CALVILIX.UserControls
 
         private void ref_isr_rd_cal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_cal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_cal_check.IsChecked = isChecked;
         }
 
         private void ref_isr_rd_recal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_recal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_recal_check.IsChecked = isChecked;
         }
 
         private void ref_isr_rd_mclk_ready_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_mclk_ready_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_mclk_ready_check.IsChecked = isChecked;
         }
 
         /// <summary>
@@ -98,32 +98,32 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void syn_isr_rd_syn_mclk_ready_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _syn_isr_rd_syn_mclk_ready_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _syn_isr_rd_syn_mclk_ready_check.IsChecked = isChecked;
         }
 
         private void syn_isr_rd_spll_cal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _syn_isr_rd_spll_cal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _syn_isr_rd_spll_cal_check.IsChecked = isChecked;
         }
 
         private void syn_isr_rd_spll_outlock_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _syn_isr_rd_spll_outlock_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _syn_isr_rd_spll_outlock_check.IsChecked = isChecked;
         }
 
         private void syn_isr_rd_spll_inlock_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _syn_isr_rd_spll_inlock_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _syn_isr_rd_spll_inlock_check.IsChecked = isChecked;
         }
 
         private void syn_isr_rd_spll_recal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _syn_isr_rd_spll_recal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _syn_isr_rd_spll_recal_check.IsChecked = isChecked;
         }
 
         // Refrence PLL Slider

@@ -118,20 +118,20 @@ namespace CALVILIX.UserControls
         /// </summary>
         private void ref_isr_rd_cal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_cal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_cal_check.IsChecked = isChecked;
         }
 
         private void ref_isr_rd_recal_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_recal_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_recal_check.IsChecked = isChecked;
         }
 
         private void ref_isr_rd_mclk_ready_check_WriteControl(int value)
         {
-            bool selectedIndex = ((value & 0x1) == 0x1);
-            _ref_isr_rd_mclk_ready_check.IsChecked = selectedIndex;
+            bool isChecked = ((value & 0x1) == 0x1);
+            _ref_isr_rd_mclk_ready_check.IsChecked = isChecked;
         }
         #endregion
     }
